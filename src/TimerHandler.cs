@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TimerHandler : MonoBehaviour {
+
+    float minutes;
+    float seconds;
+	public Text timer;
+	public GameObject levelFail;
+	bool once;
+
+	// Use this for initialization
+	void Start () {
+        // remMin and remSec must be set before this scene starts. The format shows 2 min 5 s as
+        // "2:05".
+        seconds =  StaticClass.remSec;
+        minutes = StaticClass.remMin;
+        timer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        // once allows only one countdown coroutine at a time. Each run ticks once and clears once,
+        // so the next Update starts another.
+        if (!once) {
+            once = true;
+            StartCoroutine(TimerCountdown());
+        }
+    }
+
+	IEnumerator TimerCountdown()
+	{
+			// Scaled time: the countdown stops while timeScale is 0.
+			yield return new WaitForSeconds (1);
+			seconds--;
+		if (minutes <= 0 && seconds <= 0) {
+            Time.timeScale = 0.0f;
+			levelFail.SetActive (true);
+		}
+        timer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
+        // On reaching 0 the clock rolls to 60 and minutes drops. The display "1:00" shows "0:59"
+        // on the next tick.
+        if(seconds == 0)
+        {
+            seconds = 60.0f;
+            minutes--;
+        } 
+        once = false;
+	}
+
+}
