@@ -19,6 +19,9 @@ public class MenuSceneHandler : MonoBehaviour {
     public GameObject RatePanel;
     public GameObject MorePanel;
     public GameObject PrivacyPanel;
+    // Each level's time, level 1 first, as levelObjectives are held in the game scene.
+    public int[] levelMinutes;
+    public float[] levelSeconds;
 
     // Use this for initialization
     void Start () {
@@ -56,6 +59,8 @@ public class MenuSceneHandler : MonoBehaviour {
             HZInterstitialAd.Show();
         }
         StaticClass.levelIndex = number;
+        StaticClass.remMin = levelMinutes[number - 1];
+        StaticClass.remSec = levelSeconds[number - 1];
         loading.SetActive(true);
         levelScreen.SetActive(false);
     }
