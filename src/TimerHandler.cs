@@ -18,6 +18,12 @@ public class TimerHandler : MonoBehaviour {
         seconds =  StaticClass.remSec;
         minutes = StaticClass.remMin;
         timer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
+        // Whole minutes roll to 60 s here, as the countdown does on reaching 0, so "1:00" shows "0:59".
+        if(seconds == 0 && minutes > 0)
+        {
+            seconds = 60.0f;
+            minutes--;
+        }
     }
 	
 	// Update is called once per frame

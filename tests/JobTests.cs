@@ -159,6 +159,10 @@ public class JobTests
         Assert.DoesNotContain("timer", Type("LevelUnlock", "wait 3"));
         Program.Start();
         Time.timeScale = 1;
+        Assert.Contains("timer: text = 1:00", StartLevel(1, 1, 0));
+        Assert.Contains("timer: text = 0:59", Type("wait 1.1"));
+        Program.Start();
+        Time.timeScale = 1;
         StartLevel(2, 0, 1);
         Assert.DoesNotContain("levelfail", Type("wait 0.9"));
         InOrder(Type("wait 0.2"), "Time.timeScale = 0", "levelfail shown", "timer: text = 0:00");
