@@ -9,7 +9,7 @@ public class TimerHandler : MonoBehaviour {
     float seconds;
 	public Text timer;
 	public GameObject levelFail;
-	bool once;
+	bool counting;
 
 	// Use this for initialization
 	void Start () {
@@ -28,10 +28,10 @@ public class TimerHandler : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // once allows only one countdown coroutine at a time. Each run ticks once and clears once,
+        // counting allows only one countdown coroutine at a time. Each run ticks once and clears it,
         // so the next Update starts another.
-        if (!once) {
-            once = true;
+        if (!counting) {
+            counting = true;
             StartCoroutine(TimerCountdown());
         }
     }
@@ -53,7 +53,7 @@ public class TimerHandler : MonoBehaviour {
             seconds = 60.0f;
             minutes--;
         } 
-        once = false;
+        counting = false;
 	}
 
 }
