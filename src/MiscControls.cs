@@ -85,13 +85,13 @@ public class MiscControls : MonoBehaviour {
         aimButton.GetComponent<Animator>().enabled = false;
     }
 
-    IEnumerator KatanaWait(bool value)
+    IEnumerator KatanaWait(bool sheathe)
     {
         // The 0.3 s delay lets the draw animation play before the models swap. It is scaled time.
         // true puts the katana back on the shoulder.
         yield return new WaitForSeconds(.3f);
-        shoulderKatana.SetActive(value);
-        katana.SetActive(!value);
+        shoulderKatana.SetActive(sheathe);
+        katana.SetActive(!sheathe);
     }
 
     /// <summary>
